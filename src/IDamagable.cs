@@ -1,0 +1,9 @@
+using UnityEngine;
+
+    public interface IDamagable
+    {
+        /// <summary>
+        /// Called by whatever hits the implementer.
+        /// </summary>
+        void OnHit();
+    }
