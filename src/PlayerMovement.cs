@@ -15,6 +15,11 @@ public class PlayerMovement : MonoBehaviour
 
 
 
+    private void Start()
+    {
+        PlatformRadius();
+    }
+
     private void Update()
     {
         RightPlatformMovement();

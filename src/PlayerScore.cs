@@ -34,9 +34,6 @@ public class PlayerScore : MonoBehaviour
         // Each call starts another coroutine. The last one to finish sets currentScore to
         // targetScore.
         StartCoroutine(AnimateScore());
-        // The coroutine has advanced only one frame at this point, so the saved high score can lag
-        // behind the final value until a later call.
-        CheckIfLastScoreAfterDeathIsHighscore();
     }
 
     IEnumerator AnimateScore()
@@ -59,6 +56,9 @@ public class PlayerScore : MonoBehaviour
         // Picks up any score that another call added while this animation ran.
         currentScore = targetScore;
         scoreUI.text = currentScore.ToString();
+        // Checked once the count-up has reached targetScore, so the saved high score is the real
+        // best.
+        CheckIfLastScoreAfterDeathIsHighscore();
     }
 
     public void CheckIfLastScoreAfterDeathIsHighscore()

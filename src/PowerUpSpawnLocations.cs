@@ -54,12 +54,14 @@ public class PowerUpSpawnLocations : MonoBehaviour
         if (destroyedBlock.transform.position == GetOneRandomSpawnPosition())
         {
             print("spawned");
+            spawnLocation = destroyedBlock.transform.position;
+            SpawnPowerUp();
         }
     }
 
     private void SpawnPowerUp()
     {
-        
+        EventManager.GameEvents.OnPowerUpSpawn?.Invoke(spawnLocation);
     }
 
     private void GetSpawnLocation(Vector3 spawnPosition)

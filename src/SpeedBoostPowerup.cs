@@ -6,9 +6,9 @@ public class SpeedBoostPowerup : AbstractPowerup
 
     public override void ActivatePowerup(GameObject target)
     {
-        // Writes speedMultiplier directly into moveSpeed on the first BallVelocity found. On
-        // expiry the same value goes out with OnBallSpeedDecreased.
-        FindAnyObjectByType<BallVelocity>().moveSpeed = speedMultiplier;
+        // Multiplies moveSpeed on the first BallVelocity found by speedMultiplier. On expiry the
+        // same value goes out with OnBallSpeedDecreased, which takes the ball back to its speed.
+        FindAnyObjectByType<BallVelocity>().moveSpeed *= speedMultiplier;
         gameObject.GetComponent<MeshRenderer>().enabled = false;
         gameObject.GetComponent<Collider>().enabled = false;
         StartCoroutine(PowerupTimer());

@@ -6,9 +6,9 @@ public class SpeedDownPowerup : AbstractPowerup
 
     public override void ActivatePowerup(GameObject target)
     {
-        // Writes speedMultiplier directly into moveSpeed on the first BallVelocity found. On
-        // expiry the same value goes out with OnBallSpeedIncreased.
-        FindAnyObjectByType<BallVelocity>().moveSpeed = speedMultiplier;
+        // Divides moveSpeed on the first BallVelocity found by speedMultiplier. On expiry the
+        // same value goes out with OnBallSpeedIncreased, which takes the ball back to its speed.
+        FindAnyObjectByType<BallVelocity>().moveSpeed /= speedMultiplier;
         gameObject.GetComponent<MeshRenderer>().enabled = false;
         gameObject.GetComponent<Collider>().enabled = false;
         StartCoroutine(PowerupTimer());
