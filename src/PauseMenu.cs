@@ -20,7 +20,9 @@ public class PauseMenu : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(toggleKey))
+        // The key does nothing while neither the game nor the pause panel shows, such as on the
+        // end screens and the main menu, so it cannot resume time behind them.
+        if (Input.GetKeyDown(toggleKey) && (gamePanel.activeInHierarchy || pauseMenuPanel.activeInHierarchy))
         {
             // Pause state is read from the panel's active flag, so a panel opened any other way
             // also counts as paused.
