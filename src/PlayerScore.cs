@@ -90,6 +90,9 @@ public class PlayerScore : MonoBehaviour
 
     private void DisplayFinalScore()
     {
+        // A count-up still running is cut short, so the final score is saved and shown in full.
+        currentScore = targetScore;
+        CheckIfLastScoreAfterDeathIsHighscore();
         finalScoreUI.text = $"Score: {currentScore}";
         highScoreUI.text = $"High Score: {currentHighscore}";
     }
