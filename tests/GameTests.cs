@@ -123,8 +123,10 @@ public class GameTests
 
         game.Run("O");
         game.Run("click MainMenu");
+        game.Run("Escape");
+        game.Run("Escape");
         Assert.True(game.Panels["MainMenu"].activeSelf);
-        Assert.False(game.Panels["Lose"].activeSelf || game.LowPass.enabled);
+        Assert.False(game.Panels["Lose"].activeSelf || game.LowPass.enabled || game.Panels["Game"].activeSelf);
         Assert.Equal(0f, Time.timeScale);
         EventManager.UIEvents.OnNextLevelUnlocked -= onNextLevel;
         EventManager.UIEvents.OnRestartLevel -= onRestart;
@@ -195,6 +197,11 @@ public class GameTests
         game.Run("wait 0.5");
         game.Run("O");
         Assert.Equal(("Score: 10", "High Score: 356"), (game.FinalScoreText.text, game.HighScoreText.text));
+
+        game.Run("click Retry");
+        game.Run("score 500");
+        game.Run("O");
+        Assert.Equal(("Score: 500", "High Score: 500", 500), (game.FinalScoreText.text, game.HighScoreText.text, PlayerPrefs.GetInt("Highscore", 0)));
     }
 
     [Theory]
