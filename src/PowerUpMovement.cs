@@ -39,11 +39,11 @@ public class PowerUpMovement : MonoBehaviour
 
     void Update()
     {
-        // Below moveSpeed, the velocity is multiplied by moveSpeed: 0.5 with moveSpeed 4 becomes
-        // 2, while zero velocity stays zero.
+        // Below moveSpeed, the velocity is set back to moveSpeed in its own direction, while zero
+        // velocity stays zero.
         if (rb.linearVelocity.magnitude < moveSpeed)
         {
-            SetVelocity(rb.linearVelocity * moveSpeed);
+            SetVelocity(rb.linearVelocity.normalized * moveSpeed);
         }
     }
 
