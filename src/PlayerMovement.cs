@@ -28,11 +28,11 @@ public class PlayerMovement : MonoBehaviour
 
     private void RightPlatformMovement()
     {
-        float leftRotation = rightPlatformRadius.rotation.eulerAngles.y;
+        float rightRotation = rightPlatformRadius.rotation.eulerAngles.y;
 
         // eulerAngles.y runs from 0 to 360. DeltaAngle maps it to -180..180, e.g. 300 becomes -60,
         // so the ±65 limits apply on both sides of zero.
-        float corectedAngle = Mathf.DeltaAngle(0, leftRotation);
+        float corectedAngle = Mathf.DeltaAngle(0, rightRotation);
 
         // The limit is checked before rotating, so one frame can pass 65 by up to moveSpeed *
         // deltaTime degrees.
