@@ -64,7 +64,7 @@ public class PowerUpSpawnLocations : MonoBehaviour
         EventManager.GameEvents.OnPowerUpSpawn?.Invoke(spawnLocation);
     }
 
-    private void GetSpawnLocation(Vector3 spawnPosition)
+    private void InstantiatePowerUp(Vector3 spawnPosition)
     {
         // An empty prefab list makes Range(0, 0) return 0, and the index then throws.
         Instantiate(powerUpPrefabs[RandomPowerUp()], spawnPosition, Quaternion.identity);
@@ -86,11 +86,11 @@ public class PowerUpSpawnLocations : MonoBehaviour
 
     private void OnEnable()
     {
-        EventManager.GameEvents.OnPowerUpSpawn += GetSpawnLocation;
+        EventManager.GameEvents.OnPowerUpSpawn += InstantiatePowerUp;
     }
 
     private void OnDisable()
     {
-        EventManager.GameEvents.OnPowerUpSpawn -= GetSpawnLocation;
+        EventManager.GameEvents.OnPowerUpSpawn -= InstantiatePowerUp;
     }
 }
