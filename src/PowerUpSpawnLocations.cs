@@ -72,16 +72,12 @@ public class PowerUpSpawnLocations : MonoBehaviour
 
     private int RandomPowerUp()
     {
-        int randomIndex = Random.Range(0, powerUpPrefabs.Count);
-
-        return randomIndex;
+        return Random.Range(0, powerUpPrefabs.Count);
     }
 
     private int CoinFlip()
     {
-        int randomIndex = Random.Range(0, 1);
-
-        return randomIndex;
+        return Random.Range(0, 1);
     }
 
     private void OnEnable()
