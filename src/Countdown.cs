@@ -29,17 +29,17 @@ public class Countdown : MonoBehaviour
     {
 
         countdownText.gameObject.SetActive(true);
-        countdownText.text = $"{3}";
+        countdownText.text = "3";
         countdownText.transform.IncreaseSizeAnimation(maxSizeRatio, animationSpeed, originalSizeRatio, animationSpeed);
         source.PlayOneShot(countdownSound);
         yield return new WaitForSeconds(1f);
 
-        countdownText.text = $"{2}";
+        countdownText.text = "2";
         countdownText.transform.IncreaseSizeAnimation(maxSizeRatio, animationSpeed, originalSizeRatio, animationSpeed);
         source.PlayOneShot(countdownSound);
         yield return new WaitForSeconds(1f);
 
-        countdownText.text = $"{1}";
+        countdownText.text = "1";
         countdownText.transform.IncreaseSizeAnimation(maxSizeRatio, animationSpeed, originalSizeRatio, animationSpeed);
         source.PlayOneShot(countdownSound);
         yield return new WaitForSeconds(1f);
